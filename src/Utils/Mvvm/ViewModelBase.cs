@@ -1,4 +1,6 @@
+using System;
 using System.ComponentModel;
+using System.Linq.Expressions;
 
 namespace NorreZo.Utils.Mvvm
 {
@@ -12,6 +14,14 @@ namespace NorreZo.Utils.Mvvm
         protected void RaisePropertyChanged(string propertyName)
         {
             if (PropertyChanged != null) PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        /// <summary>
+        /// Raises the change of the property that the expression reads, as in () => this.Name.
+        /// </summary>
+        protected void RaisePropertyChanged<T>(Expression<Func<T>> property)
+        {
+            RaisePropertyChanged(((MemberExpression)property.Body).Member.Name);
         }
     }
 }

@@ -80,7 +80,7 @@ namespace NorreZo.Utils.Watermark
 
                 // Percent sizing scales the font with the photo height, so 5 on a 2000 px photo
                 // gives 100.
-                var size = processedImage.Settings.FontSizeType == FontSizeType.Points
+                var size = processedImage.Settings.FontSizeType == FontSizeType.Pixels
                                ? processedImage.Settings.FontSize
                                : processedImage.FullImage.PixelHeight*processedImage.Settings.FontSize/100;
 
