@@ -134,8 +134,9 @@ namespace NorreZo.Controls
                 _diff = new Point(mousePosition.X - _bounds.X, mousePosition.Y - _bounds.Y);
 
                 // Capture keeps move and release events coming even when the cursor leaves the
-                // control.
+                // control. Handled keeps the press from bubbling up to the window's drag handler.
                 CaptureMouse();
+                e.Handled = true;
                 
                 var handle = new System.Uri("NorreZo;component/Styles/CursorHand.cur", System.UriKind.RelativeOrAbsolute);
                 StreamResourceInfo si = Application.GetResourceStream(handle);
