@@ -40,15 +40,23 @@ namespace NorreZo.Domain
             {
                int cnt;
                lock (_sync) { cnt = _images.Count; }
-               // Waits only when the queue is empty; the single consumer means a nonzero count
-               // still holds at Dequeue.
-               if (cnt == 0) { _event.WaitOne(); }
+               // Waits only when the queue is empty and then counts again, because a Set can be
+               // left over from an image that an earlier pass already took.
+               if (cnt == 0) { _event.WaitOne(); continue; }
                _event.Reset();
 
                ProcessedImage image;
                lock (_sync) { image = _images.Dequeue(); }
 
-               image.InitializeSmallImage();
+               try
+               {
+                  image.InitializeSmallImage();
+               }
+               catch (Exception ex)
+               {
+                  // One image that fails is logged and skipped; the loop goes on with the next.
+                  Logger.Log(ex);
+               }
             }
          }
          catch (ThreadAbortException)
@@ -56,8 +64,7 @@ namespace NorreZo.Domain
          }
          catch (Exception ex)
          {
-            // Any other failure ends the loop for good, so images queued later never get a
-            // thumbnail.
+            // A failure outside one image's thumbnail ends the loop for good.
             Logger.Log(ex);
          }
       }
