@@ -35,7 +35,7 @@ namespace NorreZo.Domain
 
       /// <summary>
       /// Weak so that large decoded bitmaps of many photos can be reclaimed; every reader must
-      /// check IsAlive and call InitializeFullImage when it is dead.
+      /// hold its Target in a local and call InitializeFullImage when that is null.
       /// </summary>
       private WeakReference _fullImage;
       private BitmapSource _smallImage;
@@ -183,9 +183,9 @@ namespace NorreZo.Domain
       {
          get
          {
-            if ((_fullImage == null) || (_fullImage.IsAlive == false)) { InitializeFullImage(); }
+            var image = _fullImage == null ? null : (BitmapSource) _fullImage.Target;
 
-            return (BitmapSource) _fullImage.Target;
+            return image ?? InitializeFullImage();
          }
       }
 
@@ -197,7 +197,7 @@ namespace NorreZo.Domain
          }
       }
 
-      private void InitializeFullImage()
+      private BitmapSource InitializeFullImage()
       {
          // For quarter turns, width and height are swapped before resizing so the max limits apply
          // to the rotated shape, e.g. 4000x3000 at a90 becomes 3000x4000.
@@ -210,7 +210,9 @@ namespace NorreZo.Domain
                            : WatermarkHelper.CalculateNewSize(startSize, _settings);
 
          byte[] buffer = File.ReadAllBytes(_imageUri); // read file to byte[] to prevent other program lock image file
-         _fullImage = new WeakReference(WatermarkHelper.CreateImage(buffer, _rotateAngle, endSize.Width, endSize.Height));
+         var image = WatermarkHelper.CreateImage(buffer, _rotateAngle, endSize.Width, endSize.Height);
+         _fullImage = new WeakReference(image);
+         return image;
       }
 
       internal void InitializeSmallImage()
