@@ -5,6 +5,7 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Windows.Forms;
 using NorreZo.Properties;
+using NorreZo.Utils.Logging;
 using NorreZo.Utils.Mvvm;
 using MessageBox = System.Windows.Forms.MessageBox;
 
@@ -149,12 +150,15 @@ namespace NorreZo.UiModules.SaveDialogModule
                                      Progress = 0;
                                  };
             worker.RunWorkerAsync();
-            // The folder is opened afterwards only when that option is set.
+            // A failed save shows the error window. The folder is opened afterwards only when that
+            // option is set and the save succeeded.
+            worker.RunWorkerCompleted += (sender, e) => { if (e.Error != null) Logger.Log(e.Error); };
             if (OpenDestinitionFolder) worker.RunWorkerCompleted += worker_RunWorkerCompleted;
         }
 
         void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null) return;
             // Process.Start with a folder path opens that folder in the shell's file browser.
             Process.Start(_folder);
         }
