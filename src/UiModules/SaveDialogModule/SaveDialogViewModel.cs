@@ -106,7 +106,7 @@ namespace NorreZo.UiModules.SaveDialogModule
             {
                 // Hyphens are used instead of colons because colons are not allowed in Windows
                 // folder names.
-                if (CreateSubfolder) dirPath = Path.Combine(dirPath, DateTime.Now.ToString("yyyy-MM-dd hh-mm-ss"));              
+                if (CreateSubfolder) dirPath = Path.Combine(dirPath, DateTime.Now.ToString("yyyy-MM-dd HH-mm-ss"));              
                 if (!Directory.Exists(dirPath)) Directory.CreateDirectory(dirPath);
             }
             catch (Exception)
