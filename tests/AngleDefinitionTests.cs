@@ -23,6 +23,8 @@ namespace NorreZo.Tests
             Assert.Equal(2, Array.IndexOf(AngleDefinition.AllAngles, angle));
             Assert.Equal(AngleDefinition.AllAngles[2].GetHashCode(), angle.GetHashCode());
             Assert.NotEqual(AngleDefinition.AllAngles[1], angle);
+            Assert.False(angle.Equals(null));
+            Assert.False(angle.Equals(WatermarkAngle.a180));
         }
     }
 }

@@ -64,9 +64,9 @@ namespace NorreZo.UiModules.SettingsModule
 
     public override bool Equals(object obj)
     {
-      // Equality by angle lets a new wrapper match a list entry. Passing a non-AngleDefinition
-      // throws on the cast.
-      return _angle.Equals(((AngleDefinition)obj).Angle);
+      // Equality by angle lets a new wrapper match a list entry; null or another type is unequal.
+      var other = obj as AngleDefinition;
+      return other != null && _angle.Equals(other.Angle);
     }
 
     public override int GetHashCode()
