@@ -106,9 +106,10 @@ namespace NorreZo.UiModules.ScrollBarModule
 
         public ProcessedSmallImageViewModel SelectedImage
         {
-            // Matches the wrapper by reference to the model's active image.
+            // Matches the wrapper by reference to the model's active image. The list writes null
+            // when its selected item is removed, which clears the model's selection.
             get { return _model.ActiveImage == null ? null : _internalCollection.First(x => x.Source == _model.ActiveImage); }
-            set { _model.ActiveImage = value.Source; }
+            set { _model.ActiveImage = value == null ? null : value.Source; }
         }
 
         #endregion
