@@ -87,7 +87,7 @@ namespace NorreZo.UiModules.ActiveImageModule
         private void OnActiveImageChanged(ProcessedImage oldValue, ProcessedImage newValue)
         {
             RaisePropertyChanged("ActiveImage");
-            RaisePropertyChanged("ButtonVisibility");
+            OnPositionInCollectionChanged();
             RaisePropertyChanged("ImageCommandsPanelVisibility");
             RaisePropertyChanged("ClearCustomPositionCommandVisibility");
             // Detaching from the old image stops a photo shown earlier from refreshing this
