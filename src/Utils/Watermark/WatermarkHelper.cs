@@ -242,6 +242,23 @@ namespace NorreZo.Utils.Watermark
                     top += waterHeight;
                 }
             }
+
+            // A quarter turn swaps the block's width and height, so the centre presets move it by
+            // half the difference to keep the rotated block centred.
+            if (!processedImage.CustomPosition.HasValue
+                && (processedImage.Settings.WatermarkAngle == WatermarkAngle.a90
+                    || processedImage.Settings.WatermarkAngle == WatermarkAngle.a270))
+            {
+                if (processedImage.Settings.Side == WatermarkSide.CenterTop
+                    || processedImage.Settings.Side == WatermarkSide.CenterCenter
+                    || processedImage.Settings.Side == WatermarkSide.CenterBottom)
+                    left += (waterWidth - waterHeight)/2.0;
+
+                if (processedImage.Settings.Side == WatermarkSide.LeftCenter
+                    || processedImage.Settings.Side == WatermarkSide.CenterCenter
+                    || processedImage.Settings.Side == WatermarkSide.RightCenter)
+                    top += (waterHeight - waterWidth)/2.0;
+            }
             #endregion
 
             // The translate is pushed before the rotate, so the rotation happens around the
