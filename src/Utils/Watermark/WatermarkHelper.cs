@@ -452,13 +452,18 @@ namespace NorreZo.Utils.Watermark
 
             #endregion
 
-            var original = BitmapDecoder.Create(
-                new Uri(filePath),
-                BitmapCreateOptions.None,
-                BitmapCacheOption.None);
+            // Read through a stream that is closed on return, so the photo is not left locked
+            // until the decoder is collected.
+            using (var stream = File.OpenRead(filePath))
+            {
+                var original = BitmapDecoder.Create(
+                    stream,
+                    BitmapCreateOptions.None,
+                    BitmapCacheOption.None);
 
-            var firstFrame = original.Frames[0];
-            return new System.Drawing.Size(firstFrame.PixelWidth, firstFrame.PixelHeight);
+                var firstFrame = original.Frames[0];
+                return new System.Drawing.Size(firstFrame.PixelWidth, firstFrame.PixelHeight);
+            }
         }
 
         /// <summary>
