@@ -11,14 +11,15 @@ namespace NorreZo
     public partial class App 
     {
         /// <summary>
-        /// A single model is shared for the whole process. Each DomainViewModel access creates a
-        /// new view model that wraps this model.
+        /// A single model is shared for the whole process, and so is the view model that the first
+        /// DomainViewModel access builds over it.
         /// </summary>
         private static readonly DomainModel _domainModel = new DomainModel();
+        private static DomainViewModel _domainViewModel;
 
         public static DomainViewModel DomainViewModel
         {
-            get { return new DomainViewModel(_domainModel); }
+            get { return _domainViewModel ?? (_domainViewModel = new DomainViewModel(_domainModel)); }
         }
 
         public App()
