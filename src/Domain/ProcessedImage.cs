@@ -90,14 +90,15 @@ namespace NorreZo.Domain
       {
          if (string.IsNullOrEmpty(outputPath)) { throw new ArgumentNullException("outputPath"); }
 
-         if ((_fullImage == null) || (_fullImage.IsAlive == false)) { InitializeFullImage(); }
+         // Held for the whole save, so OnRender's reads of FullImage get this bitmap, not a new decode.
+         BitmapSource fullImage = FullImage;
 
          var drawingGroup = new DrawingGroup();
          var context = drawingGroup.Open();
 
          // The photo is drawn first at its pixel size so the watermark rendered next lands on top
          // and the output keeps the decoded dimensions.
-         context.DrawImage(FullImage, new Rectangle(0, 0, FullImage.PixelWidth, FullImage.PixelHeight));
+         context.DrawImage(fullImage, new Rectangle(0, 0, fullImage.PixelWidth, fullImage.PixelHeight));
          WatermarkHelper.OnRender(this, context);
 
          context.Close();
