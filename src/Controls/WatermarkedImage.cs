@@ -21,7 +21,7 @@ namespace NorreZo.Controls
             "Image",
             typeof(ProcessedImage),
             typeof(WatermarkedImage),
-            new PropertyMetadata((ProcessedImage)null, OnImageChanged));
+            new PropertyMetadata(null, OnImageChanged));
 
         public SettingsModel Settings
         {
@@ -33,7 +33,7 @@ namespace NorreZo.Controls
             "Settings",
             typeof(SettingsModel),
             typeof(WatermarkedImage),
-            new PropertyMetadata((SettingsModel)null, OnSettingsChanged));
+            new PropertyMetadata(null, OnSettingsChanged));
 
         public ProcessedImage Image
         {
@@ -103,7 +103,7 @@ namespace NorreZo.Controls
                 DrawingContext drawingContext = _drawingVisual.Open();
 
                 // The photo is drawn at its pixel size, so drawing coordinates equal image pixels.
-                drawingContext.DrawImage((ImageSource)Image.FullImage, new Rect(0, 0, Image.FullImage.PixelWidth, Image.FullImage.PixelHeight));
+                drawingContext.DrawImage(Image.FullImage, new Rect(0, 0, Image.FullImage.PixelWidth, Image.FullImage.PixelHeight));
                 // Bounds of the drawn mark, used for hit-testing and for clamping drags.
                 _bounds = WatermarkHelper.OnRender(Image, drawingContext);
 
