@@ -62,13 +62,13 @@ namespace NorreZo.Controls
             if (newValue != null) newValue.Changed += RefreshPicture;
         }
 
-        private readonly DrawingGroup _drawingVisual = new DrawingGroup();
+        private readonly DrawingGroup _drawingGroup = new DrawingGroup();
         private Point? _diff;
         private Rect _bounds;
 
         public WatermarkedImage()
         {
-            Source = new DrawingImage(_drawingVisual);
+            Source = new DrawingImage(_drawingGroup);
         }
 
         /// <summary>
@@ -96,11 +96,11 @@ namespace NorreZo.Controls
             if (Image == null)
             {
                 // Opening and closing with nothing drawn empties the drawing.
-                _drawingVisual.Open().Close();
+                _drawingGroup.Open().Close();
             }
             else
             {
-                DrawingContext drawingContext = _drawingVisual.Open();
+                DrawingContext drawingContext = _drawingGroup.Open();
 
                 // The photo is drawn at its pixel size, so drawing coordinates equal image pixels.
                 drawingContext.DrawImage(Image.FullImage, new Rect(0, 0, Image.FullImage.PixelWidth, Image.FullImage.PixelHeight));
