@@ -12,7 +12,6 @@ namespace NorreZo.Domain
    using UiModules.SettingsModule;
    using Utils.Watermark;
    using Point = System.Windows.Point;
-   using Rectangle = System.Windows.Rect;
    using Size = System.Drawing.Size;
 
    /// <summary>
@@ -98,7 +97,7 @@ namespace NorreZo.Domain
 
          // The photo is drawn first at its pixel size so the watermark rendered next lands on top
          // and the output keeps the decoded dimensions.
-         context.DrawImage(fullImage, new Rectangle(0, 0, fullImage.PixelWidth, fullImage.PixelHeight));
+         context.DrawImage(fullImage, new Rect(0, 0, fullImage.PixelWidth, fullImage.PixelHeight));
          WatermarkHelper.OnRender(this, context);
 
          context.Close();
