@@ -490,8 +490,8 @@ namespace NorreZo.Utils.Watermark
 
             #endregion
 
-            var imageHeight = Convert.ToInt32(currentSize.Height);
-            var imageWidth = Convert.ToInt32(currentSize.Width);
+            var imageHeight = currentSize.Height;
+            var imageWidth = currentSize.Width;
 
             // The larger of the two ratios is the one that decides. For 4000x3000 into 1000x1000,
             // the ratios are 3 and 4, so the result is 1000x750.
@@ -576,11 +576,8 @@ namespace NorreZo.Utils.Watermark
             var originalWidth = image.Width;
             var originalHeight = image.Height;
 
-            var maxWidth = width;
-            var maxHeight = height;
-
-            var widthFactor = (double)maxWidth / (double)originalWidth;
-            var heightFactor = (double)maxHeight / (double)originalHeight;
+            var widthFactor = (double)width / originalWidth;
+            var heightFactor = (double)height / originalHeight;
             // The smaller factor decides. A 4000x2000 image fitted into 200x200 becomes 200x100.
             var factor = (widthFactor <= heightFactor ? widthFactor : heightFactor);
 
