@@ -536,7 +536,7 @@ namespace NorreZo.Utils.Watermark
             var renderTargetBitmap = new RenderTargetBitmap(width, height, 96, 96, PixelFormats.Default);
             renderTargetBitmap.Render(drawingVisual);
 
-            #region Jpeg
+            #region Encoding
 
             BitmapEncoder encoder = null;
 
