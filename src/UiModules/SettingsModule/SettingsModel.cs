@@ -451,11 +451,11 @@ namespace NorreZo.UiModules.SettingsModule
             get
             {
                 var localAppDataFolderPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-                var assemblyFolder = Path.Combine(localAppDataFolderPath, "NorreZo");
-                var assemblyPath = Path.Combine(assemblyFolder, "settings.xml");
-                if(!Directory.Exists(assemblyFolder))
-                    Directory.CreateDirectory(assemblyFolder);
-                return assemblyPath;
+                var settingsFolder = Path.Combine(localAppDataFolderPath, "NorreZo");
+                var settingsPath = Path.Combine(settingsFolder, "settings.xml");
+                if(!Directory.Exists(settingsFolder))
+                    Directory.CreateDirectory(settingsFolder);
+                return settingsPath;
             }
         }
 
