@@ -56,12 +56,11 @@ namespace NorreZo.UiModules.ActiveImageModule
                 if(ReferenceEquals(_activeImage, value))
                     return;
                 var oldImage = _activeImage;
-                var newImage = value;
-                _activeImage = newImage;
+                _activeImage = value;
                 // Both old and new are passed so subscribers can detach from the previous image
                 // and attach to the new one.
                 if(ActiveImageChanged != null)
-                    ActiveImageChanged(oldImage, newImage);
+                    ActiveImageChanged(oldImage, value);
             }
         }
 
