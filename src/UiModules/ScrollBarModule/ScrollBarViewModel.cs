@@ -29,9 +29,7 @@ namespace NorreZo.UiModules.ScrollBarModule
             _model.Images.CollectionChanged += OnImagesCollectionChanged;
             for (var i = 0; i < _model.Images.Count; i++)
             {
-                var image = _model.Images[i];
-                var imageViewModel = new ProcessedSmallImageViewModel(image);
-                _internalCollection.Add(imageViewModel);
+                _internalCollection.Add(new ProcessedSmallImageViewModel(_model.Images[i]));
             }
         }
 
