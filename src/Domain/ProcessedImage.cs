@@ -219,13 +219,13 @@ namespace NorreZo.Domain
       {
          // Fitted from the unrotated size; rotation is applied afterwards by the transform.
          Size thumbnailSize = WatermarkHelper.CalculateNewSize(_size, new SettingsModel{MaxHeight = 64, MaxWidth = 64});
-         var imageTransform = WatermarkHelper.CreateThumbnailImage(_imageUri, thumbnailSize.Width, thumbnailSize.Height);
+         var thumbnail = WatermarkHelper.CreateThumbnailImage(_imageUri, thumbnailSize.Width, thumbnailSize.Height);
 
          double angle = RotateAngle == WatermarkAngle.a90 ? 90 :
                            RotateAngle == WatermarkAngle.a180 ? 180 :
                               RotateAngle == WatermarkAngle.a270 ? 270 : 0;
 
-         _smallImage = new TransformedBitmap(imageTransform, new RotateTransform(angle, 0.5, 0.5));
+         _smallImage = new TransformedBitmap(thumbnail, new RotateTransform(angle, 0.5, 0.5));
          // Frozen so a thumbnail built on the worker thread can be used by the UI thread.
          _smallImage.Freeze();
 
