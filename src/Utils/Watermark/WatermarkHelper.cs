@@ -512,24 +512,24 @@ namespace NorreZo.Utils.Watermark
         /// Renders the drawing at 96 DPI, so device units equal pixels, and encodes it by format.
         /// Formats other than Jpeg, Bmp, Png and Gif write nothing and raise no error.
         /// </summary>
-        static internal void SaveWatermarkedImageTo(DrawingImage bitmapImage, string outputPath, ImageFormat format)
+        static internal void SaveWatermarkedImageTo(DrawingImage drawingImage, string outputPath, ImageFormat format)
         {
             #region Validation
 
-            if (bitmapImage == null)
-                throw new ArgumentNullException("bitmapImage");
+            if (drawingImage == null)
+                throw new ArgumentNullException("drawingImage");
 
             if (String.IsNullOrEmpty(outputPath))
                 throw new ArgumentNullException("outputPath");
 
             #endregion
 
-            var height = Convert.ToInt32(bitmapImage.Height);
-            var width = Convert.ToInt32(bitmapImage.Width);
+            var height = Convert.ToInt32(drawingImage.Height);
+            var width = Convert.ToInt32(drawingImage.Width);
 
             var drawingVisual = new DrawingVisual();
             var drawingContext = drawingVisual.RenderOpen();
-            drawingContext.DrawImage(bitmapImage, new Rect(0, 0, width, height));
+            drawingContext.DrawImage(drawingImage, new Rect(0, 0, width, height));
             drawingContext.Close();
 
             // 96 dots per inch = divide pixels by 96 to get size in inches
